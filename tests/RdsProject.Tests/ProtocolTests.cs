@@ -5,11 +5,10 @@ namespace RdsProject.Tests
 {
     public class ProtocolTests
     {
-        [Fact]
-        public void settingChangeFrameReadsBackEveryValueAndPath()
+        internal static Setting sampleSetting()
         {
             Setting setting = new Setting();
-            setting.setInterfaceRate(4);
+            setting.setInterfaceRate(2);
             setting.setGid("12AB");
             setting.setSid("3C");
             setting.setTransRate(6);
@@ -18,13 +17,18 @@ namespace RdsProject.Tests
             setting.setWorkingMode(3);
             setting.addPath("ABCD", "01-02");
             setting.addPath("1122", "33");
+            return setting;
+        }
 
-            byte[] frame = CommandCodeMaker.makeSettingChangeCode(setting);
+        [Fact]
+        public void settingChangeFrameReadsBackEveryValueAndPath()
+        {
+            byte[] frame = CommandCodeMaker.makeSettingChangeCode(sampleSetting());
             Setting read = new Setting(frame.Skip(1).Take(31).ToArray());
 
             Assert.Equal(32, frame.Length);
             Assert.Equal(0xFE, frame[0]);
-            Assert.Equal(4, read.getInterfaceRate());
+            Assert.Equal(2, read.getInterfaceRate());
             Assert.Equal("12AB", read.getGid());
             Assert.Equal("3C", read.getSid());
             Assert.Equal(6, read.getTransRate());

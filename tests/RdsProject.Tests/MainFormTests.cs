@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.IO.Ports;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using RdsProject.Stubs;
+using Xunit;
+
+namespace RdsProject.Tests
+{
+    /// <summary>The module's end of the stand-in line that stubs/rds.sh lays; the tests play the module.</summary>
+    public class ModuleLine
+    {
+        public FileStream line = new FileStream("/tmp/ttyRDS-module", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+        public BlockingCollection<byte> received = new BlockingCollection<byte>();
+
+        public ModuleLine()
+        {
+            Thread reader = new Thread(() =>
+            {
+                byte[] buffer = new byte[256];
+                int count;
+                while ((count = line.Read(buffer, 0, buffer.Length)) > 0)
+                    foreach (byte b in buffer.Take(count))
+                        received.Add(b);
+            });
+            reader.IsBackground = true;
+            reader.Start();
+        }
+    }
+
+    public class MainFormTests : IClassFixture<ModuleLine>, IDisposable
+    {
+        private static readonly byte[] endSign = { 0x53 };
+        private ModuleLine module;
+        private MainForm form = new MainForm();
+
+        public MainFormTests(ModuleLine _module)
+        {
+            module = _module;
+            byte ignored;
+            while (module.received.TryTake(out ignored)) { }
+
+            form.Show();
+            find<ComboBox>("comPortBox").Text = "/tmp/ttyRDS";
+            click("connectBtn");
+        }
+
+        public void Dispose()
+        {
+            form.Close();
+            form.Dispose();
+        }
+
+        private T find<T>(string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        private void click(string name)
+        {
+            Button button = find<Button>(name);
+            for (Control parent = button.Parent; parent != null; parent = parent.Parent)
+                if (parent is TabPage)
+                    ((TabControl)parent.Parent).SelectedTab = (TabPage)parent;
+            button.PerformClick();
+        }
+
+        private SerialPort port()
+        {
+            return (SerialPort)typeof(MainForm).GetField("port", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        private byte[] sent(int count)
+        {
+            byte[] bytes = new byte[count];
+            for (int i = 0; i < count; i++)
+                Assert.True(module.received.TryTake(out bytes[i], 5000), "the program sent " + i + " of " + count + " bytes");
+            return bytes;
+        }
+
+        /// <summary>The module answers; DataReceived is raised as the launcher raises it.</summary>
+        private void reply(byte[] bytes)
+        {
+            module.line.Write(bytes, 0, bytes.Length);
+            module.line.Flush();
+            for (int wait = 0; port().BytesToRead < bytes.Length && wait < 500; wait++)
+                Thread.Sleep(10);
+            Launcher.raiseDataReceived();
+        }
+
+        /// <summary>Replies with the end sign, closing the message box it opens.</summary>
+        private void replyEndSignClosingMessageBox()
+        {
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+            closer.Interval = 100;
+            closer.Tick += (sender, e) =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(open => open != form).ToArray())
+                    open.Close();
+            };
+            closer.Start();
+            reply(endSign);
+            closer.Stop();
+        }
+
+        private void openSettingMode()
+        {
+            click("openSettingBtn");
+            sent(127);
+        }
+
+        [Fact]
+        public void connectAndClose()
+        {
+            Assert.True(port().IsOpen);
+            Assert.Equal("關閉", find<Button>("connectBtn").Text);
+
+            click("connectBtn");
+
+            Assert.Equal(CommandCodeMaker.makeCloseSettingModeCode(), sent(5));
+            Assert.False(port().IsOpen);
+            Assert.Equal("連接", find<Button>("connectBtn").Text);
+        }
+
+        [Fact]
+        public void sendAsTextAndAsHex()
+        {
+            find<RichTextBox>("outputTextBox").Text = "AB";
+            click("sendBtn");
+            Assert.Equal(new byte[] { 0x41, 0x42 }, sent(2));
+
+            find<CheckBox>("outputHexCheckBox").Checked = true;
+            Assert.Equal("0x41 0x42 ", find<RichTextBox>("outputTextBox").Text);
+            click("sendBtn");
+            Assert.Equal(new byte[] { 0x41, 0x42 }, sent(2));
+        }
+
+        [Fact]
+        public void receivedBytesAreShownAsHex()
+        {
+            reply(new byte[] { 0x01, 0xAB });
+
+            Assert.Equal("0x01 0xAB ", find<RichTextBox>("inputTextBox").Text);
+        }
+
+        [Fact]
+        public void settingModeOnAndOff()
+        {
+            click("openSettingBtn");
+            Assert.Equal(CommandCodeMaker.makeOpenSettingModeCode(), sent(127));
+            Assert.Equal("關閉設定模式", find<Button>("openSettingBtn").Text);
+
+            click("openSettingBtn");
+            Assert.Equal(CommandCodeMaker.makeCloseSettingModeCode(), sent(5));
+            Assert.Equal("開啟設定模式", find<Button>("openSettingBtn").Text);
+        }
+
+        [Fact]
+        public void productInformationFillsNameAndFirmware()
+        {
+            openSettingMode();
+            click("loadProductInfoBtn");
+            Assert.Equal(CommandCodeMaker.makeProductInfoLoadingCode(), sent(7));
+
+            reply(Encoding.ASCII.GetBytes("RF433_2.1"));
+            reply(endSign);
+
+            Assert.Equal("RF433", find<Label>("productNameContent").Text);
+            Assert.Equal("2.1", find<Label>("firmwareVerContent").Text);
+        }
+
+        [Fact]
+        public void loadParametersFillsEveryFieldAndThePaths()
+        {
+            openSettingMode();
+            click("loadSettingBtn");
+            Assert.Equal(CommandCodeMaker.makeSettingLoadingCode(), sent(7));
+
+            reply(CommandCodeMaker.makeSettingChangeCode(ProtocolTests.sampleSetting()).Skip(1).ToArray());
+            replyEndSignClosingMessageBox();
+
+            Assert.Equal(2, find<ComboBox>("interfaceRateBox").SelectedIndex);
+            Assert.Equal("12AB", find<TextBox>("gidTextBox").Text);
+            Assert.Equal("3C", find<TextBox>("sidTextBox").Text);
+            Assert.Equal(6, find<ComboBox>("transRateBox").SelectedIndex);
+            Assert.Equal("433.5", find<TextBox>("workFreqTextBox").Text);
+            Assert.Equal(5, find<ComboBox>("sendPowerBox").SelectedIndex);
+            Assert.Equal(3, find<ComboBox>("workModeBox").SelectedIndex);
+            Assert.Equal(new object[] { "ABCD 01-02", "1122 33" }, find<ListBox>("pathListbox").Items.Cast<object>());
+        }
+
+        [Fact]
+        public void changeParametersSendsTheFrameOfTheFields()
+        {
+            openSettingMode();
+            find<ComboBox>("transRateBox").SelectedIndex = 6;
+            find<ComboBox>("interfaceRateBox").SelectedIndex = 2;
+            find<TextBox>("gidTextBox").Text = "12AB";
+            find<TextBox>("sidTextBox").Text = "3C";
+            find<TextBox>("workFreqTextBox").Text = "433.5";
+            find<ComboBox>("sendPowerBox").SelectedIndex = 5;
+            find<ComboBox>("workModeBox").SelectedIndex = 3;
+            find<ListBox>("pathListbox").Items.AddRange(new object[] { "ABCD 01-02", "1122 33" });
+
+            click("changeSettingBtn");
+
+            Assert.Equal(CommandCodeMaker.makeSettingChangeCode(ProtocolTests.sampleSetting()), sent(32));
+        }
+
+        [Fact]
+        public void restoreSendsTheResetCode()
+        {
+            openSettingMode();
+            click("resetSettingBtn");
+
+            Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0x55, 0xAA, 0xBB, 0xFF }, sent(7));
+        }
+    }
+}
