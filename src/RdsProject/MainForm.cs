@@ -775,6 +775,7 @@ namespace RdsProject
 			this.outputPathClearBtn.TabIndex = 38;
 			this.outputPathClearBtn.Text = "清空";
 			this.outputPathClearBtn.UseVisualStyleBackColor = true;
+			this.outputPathClearBtn.Click += new System.EventHandler(this.OutputPathClearBtnClick);
 			// 
 			// outputPathDelBtn
 			// 
@@ -785,6 +786,7 @@ namespace RdsProject
 			this.outputPathDelBtn.TabIndex = 37;
 			this.outputPathDelBtn.Text = "刪除";
 			this.outputPathDelBtn.UseVisualStyleBackColor = true;
+			this.outputPathDelBtn.Click += new System.EventHandler(this.OutputPathDelBtnClick);
 			// 
 			// outputPathListBox
 			// 
@@ -1209,6 +1211,18 @@ namespace RdsProject
 		void OutputPathAddSidBtnClick(object sender, EventArgs e)
 		{
 			addSidMsgBox(outputPathListBox);
+		}
+		
+		void OutputPathDelBtnClick(object sender, EventArgs e)
+		{
+			int selectIndex=outputPathListBox.SelectedIndex;
+			if(selectIndex!=-1)
+				outputPathListBox.Items.RemoveAt(selectIndex);
+		}
+		
+		void OutputPathClearBtnClick(object sender, EventArgs e)
+		{
+			outputPathListBox.Items.Clear();
 		}
 		
 		private void addSidMsgBox(ListBox listBox)

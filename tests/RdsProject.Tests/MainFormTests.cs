@@ -141,6 +141,21 @@ namespace RdsProject.Tests
         }
 
         [Fact]
+        public void sendTabPathDeleteAndClear()
+        {
+            find<ComboBox>("sendModeComboBox").SelectedIndex = 3;
+            ListBox paths = find<ListBox>("outputPathListBox");
+            paths.Items.AddRange(new object[] { "ABCD 01", "1122 33" });
+            paths.SelectedIndex = 0;
+
+            click("outputPathDelBtn");
+            Assert.Equal(new object[] { "1122 33" }, paths.Items.Cast<object>());
+
+            click("outputPathClearBtn");
+            Assert.Empty(paths.Items);
+        }
+
+        [Fact]
         public void receivedBytesAreShownAsHex()
         {
             reply(new byte[] { 0x01, 0xAB });
