@@ -20,11 +20,14 @@ namespace RdsProject.Tests
             return setting;
         }
 
-        [Fact]
-        public void settingChangeFrameReadsBackEveryValueAndPath()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void settingChangeFrameReadsBackEveryValueAndPath(bool behindEndSign)
         {
             byte[] frame = CommandCodeMaker.makeSettingChangeCode(sampleSetting());
-            Setting read = new Setting(frame.Skip(1).Take(31).ToArray());
+            byte[] parameters = frame.Skip(1).Take(31).ToArray();
+            Setting read = new Setting(behindEndSign ? new byte[] { 0x53 }.Concat(parameters).ToArray() : parameters);
 
             Assert.Equal(32, frame.Length);
             Assert.Equal(0xFE, frame[0]);

@@ -67,15 +67,15 @@ namespace RdsProject
             if (bit[7])
                 workingMode += 2;
 
-            setPaths(settingByteArray);
+            setPaths(settingByteArray, head);
         }
 
-        private void setPaths(byte[] settingByteArray)
+        private void setPaths(byte[] settingByteArray, int head)
         {
-            int pathBytesNumbers=settingByteArray[11];
+            int pathBytesNumbers=settingByteArray[head + 11];
             bool isGidOrNot = false;
             int routeIndex=0;
-            for (int index = 12; index <= 12 + pathBytesNumbers - 1; index++)
+            for (int index = head + 12; index <= head + 12 + pathBytesNumbers - 1; index++)
             {
                 if (settingByteArray[index] == 0xFF)
                 {
