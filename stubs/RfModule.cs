@@ -125,7 +125,7 @@ namespace RdsProject.Stubs
 
         private static void write(byte[] bytes)
         {
-            lock (endSign)
+            lock (line)
             {
                 line.Write(bytes, 0, bytes.Length);
                 line.Flush();
