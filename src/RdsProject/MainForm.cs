@@ -153,7 +153,15 @@ namespace RdsProject
 		
 		private void port_DataReceived(object sender, SerialDataReceivedEventArgs e)
 		{
+			if(InvokeRequired)
+			{
+				BeginInvoke(new SerialDataReceivedEventHandler(port_DataReceived),sender,e);
+				return;
+			}
+			
 			byte[] buffer=new byte[port.BytesToRead];
+			if(buffer.Length==0)
+				return;
 			
 			port.Read(buffer,0,buffer.Length);
 			
@@ -986,6 +994,22 @@ namespace RdsProject
 		
 		private void openConnectMode()
 		{
+			// Open Port
+			
+			try
+			{
+				port=new SerialPort(comPortBox.Text,Convert.ToInt32(rateComboBox.SelectedItem));
+				
+				port.DataReceived += new SerialDataReceivedEventHandler(this.port_DataReceived);
+				
+				port.Open();
+			}
+			catch(Exception ex)
+			{
+				System.Windows.Forms.MessageBox.Show(ex.Message,"連接失敗");
+				return;
+			}
+			
 			isConnectOpen=true;
 			
 			connectGroupBox.Text="連接中......";
@@ -1000,14 +1024,6 @@ namespace RdsProject
 			argumentGroupBox.Enabled=false;
 			
 			inputTextBox.Enabled=true;
-			
-			// Open Port
-				      		
-			port=new SerialPort(comPortBox.Text,Convert.ToInt32(rateComboBox.SelectedItem));
-		
-			port.DataReceived += new SerialDataReceivedEventHandler(this.port_DataReceived);
-            		
-			port.Open();
 		}
 		
 		private void closeConnectMode()

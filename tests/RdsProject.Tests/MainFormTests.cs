@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -93,8 +94,8 @@ namespace RdsProject.Tests
             Launcher.raiseDataReceived();
         }
 
-        /// <summary>Replies with the end sign, closing the message box it opens.</summary>
-        private void replyEndSignClosingMessageBox()
+        /// <summary>Does what opens a message box, and closes the box.</summary>
+        private void closingMessageBox(Action action)
         {
             System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
             closer.Interval = 100;
@@ -104,7 +105,7 @@ namespace RdsProject.Tests
                     open.Close();
             };
             closer.Start();
-            reply(endSign);
+            action();
             closer.Stop();
         }
 
@@ -125,6 +126,19 @@ namespace RdsProject.Tests
             Assert.Equal(CommandCodeMaker.makeCloseSettingModeCode(), sent(5));
             Assert.False(port().IsOpen);
             Assert.Equal("連接", find<Button>("connectBtn").Text);
+        }
+
+        [Fact]
+        public void connectToAMissingPortStaysDisconnected()
+        {
+            click("connectBtn");
+            sent(5);
+            find<ComboBox>("comPortBox").Text = "/tmp/ttyRDS-missing";
+
+            closingMessageBox(() => click("connectBtn"));
+
+            Assert.Equal("連接", find<Button>("connectBtn").Text);
+            Assert.True(find<ComboBox>("comPortBox").Enabled);
         }
 
         [Fact]
@@ -190,6 +204,36 @@ namespace RdsProject.Tests
         }
 
         [Fact]
+        public void productInformationRaisedOnTheSerialEventThread()
+        {
+            openSettingMode();
+            click("loadProductInfoBtn");
+            sent(7);
+
+            port().ReadTimeout = 2000; //where Mono's Read of no bytes waits for ever
+            Stopwatch watch = Stopwatch.StartNew();
+            Thread shownOn = null;
+            find<Label>("productNameContent").TextChanged += (sender, e) => shownOn = Thread.CurrentThread;
+            foreach (string piece in new[] { "RF433", "_2.1", "S" })
+            {
+                module.line.Write(Encoding.ASCII.GetBytes(piece), 0, piece.Length);
+                module.line.Flush();
+                for (int wait = 0; port().BytesToRead < piece.Length && wait < 500; wait++)
+                    Thread.Sleep(10);
+                //as on Windows: raised off the form's thread, and raised again before the first has read
+                Thread eventThread = new Thread(() => { Launcher.raiseDataReceived(); Launcher.raiseDataReceived(); });
+                eventThread.Start();
+                eventThread.Join();
+                Application.DoEvents();
+            }
+
+            Assert.True(watch.ElapsedMilliseconds < 2000, "a raise with nothing left to read waited on the port");
+            Assert.Same(Thread.CurrentThread, shownOn);
+            Assert.Equal("RF433", find<Label>("productNameContent").Text);
+            Assert.Equal("2.1", find<Label>("firmwareVerContent").Text);
+        }
+
+        [Fact]
         public void loadParametersFillsEveryFieldAndThePaths()
         {
             openSettingMode();
@@ -197,7 +241,7 @@ namespace RdsProject.Tests
             Assert.Equal(CommandCodeMaker.makeSettingLoadingCode(), sent(7));
 
             reply(CommandCodeMaker.makeSettingChangeCode(ProtocolTests.sampleSetting()).Skip(1).ToArray());
-            replyEndSignClosingMessageBox();
+            closingMessageBox(() => reply(endSign));
 
             Assert.Equal(2, find<ComboBox>("interfaceRateBox").SelectedIndex);
             Assert.Equal("12AB", find<TextBox>("gidTextBox").Text);
