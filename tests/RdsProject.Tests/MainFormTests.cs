@@ -84,14 +84,14 @@ namespace RdsProject.Tests
             return bytes;
         }
 
-        /// <summary>The module answers; DataReceived is raised as the launcher raises it.</summary>
-        private void reply(byte[] bytes)
+        /// <summary>The module answers; DataReceived is raised as the launcher raises it, or by raise.</summary>
+        private void reply(byte[] bytes, ThreadStart raise = null)
         {
             module.line.Write(bytes, 0, bytes.Length);
             module.line.Flush();
             for (int wait = 0; port().BytesToRead < bytes.Length && wait < 500; wait++)
                 Thread.Sleep(10);
-            Launcher.raiseDataReceived();
+            (raise ?? Launcher.raiseDataReceived)();
         }
 
         /// <summary>Does what opens a message box, and closes the box.</summary>
@@ -216,14 +216,13 @@ namespace RdsProject.Tests
             find<Label>("productNameContent").TextChanged += (sender, e) => shownOn = Thread.CurrentThread;
             foreach (string piece in new[] { "RF433", "_2.1", "S" })
             {
-                module.line.Write(Encoding.ASCII.GetBytes(piece), 0, piece.Length);
-                module.line.Flush();
-                for (int wait = 0; port().BytesToRead < piece.Length && wait < 500; wait++)
-                    Thread.Sleep(10);
                 //as on Windows: raised off the form's thread, and raised again before the first has read
-                Thread eventThread = new Thread(() => { Launcher.raiseDataReceived(); Launcher.raiseDataReceived(); });
-                eventThread.Start();
-                eventThread.Join();
+                reply(Encoding.ASCII.GetBytes(piece), () =>
+                {
+                    Thread eventThread = new Thread(() => { Launcher.raiseDataReceived(); Launcher.raiseDataReceived(); });
+                    eventThread.Start();
+                    eventThread.Join();
+                });
                 Application.DoEvents();
             }
 
