@@ -6,16 +6,16 @@ namespace RdsProject
 {
     public class HexTranslator
     {
-        private ASCIIEncoding encodeing = new ASCIIEncoding();
+        private ASCIIEncoding encoding = new ASCIIEncoding();
 
         public byte[] toByteArray(string s)
         {
-            return encodeing.GetBytes(s);
+            return encoding.GetBytes(s);
         }
 
         public string toString(byte[] byteArray)
         {
-            return encodeing.GetString(byteArray);
+            return encoding.GetString(byteArray);
         }
 
         public string toHexStringWithHead(byte[] buffer)

@@ -606,7 +606,7 @@ namespace RdsProject
 			this.pathAddBtn.TabIndex = 26;
 			this.pathAddBtn.Text = "新增路徑";
 			this.pathAddBtn.UseVisualStyleBackColor = true;
-			this.pathAddBtn.Click += new System.EventHandler(this.addParhBtnClick);
+			this.pathAddBtn.Click += new System.EventHandler(this.addPathBtnClick);
 			// 
 			// label13
 			// 
@@ -1214,7 +1214,7 @@ namespace RdsProject
 			label10.Enabled=SelectPath;
 		}
 		
-		void addParhBtnClick(object sender, EventArgs e)
+		void addPathBtnClick(object sender, EventArgs e)
 		{
 			addPath(pathListbox);
 		}
