@@ -44,7 +44,7 @@ namespace RdsProject.Tests
         {
             module = _module;
             byte ignored;
-            while (module.received.TryTake(out ignored)) { }
+            while (module.received.TryTake(out ignored, 100)) { } //till the last test's closing bytes have come
 
             form.Show();
             find<ComboBox>("comPortBox").Text = "/tmp/ttyRDS";
