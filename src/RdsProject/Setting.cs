@@ -38,7 +38,6 @@ namespace RdsProject
 
         public Setting(byte[] settingByteArray )
         {
-            HexTranslator trans = new HexTranslator();
             int head=0;
             if (settingByteArray[head] == 0x53)
             {
